@@ -10,7 +10,7 @@ public class PunishmentLogic : MonoBehaviour
     private static GameObject _mom;
     private static GameObject _dad;
     private static bool _momScene;
-    private bool _momRage;
+    private static bool _momRage;
     public static bool DadScene;
 
     void Start()
@@ -33,6 +33,7 @@ public class PunishmentLogic : MonoBehaviour
         _momScene = false;
         _dad.SetActive(false);
         DadScene = false;
+        _momRage = false;
         PunishmentTiming = 3;
         MistakesCount = 0;
         GameObject.Find("strike_1").GetComponent<SpriteRenderer>().sortingOrder = -10;
