@@ -102,10 +102,13 @@ public class GameTests
         Program.Type("wait 0.02");
         var cat = Cats().Single();
         var body = cat.GetComponent<Rigidbody2D>();
-        Program.Type("wait 14.9");
-        Assert.Single(Cats());
-        Program.Type("wait 0.2");
-        Assert.Equal(2, Cats().Length);
+        var frames = 0;
+        for (; Cats().Length == 1 && frames < 2000; frames++)
+        {
+            cat.position = cat.parent.position;
+            Program.Type("wait 0.02");
+        }
+        Assert.InRange(frames, 749, 751);
         Until(() => body.velocity.x != 0);
         cat.position = new Vector3(8.5f, cat.position.y);
         Program.Type("wait 0.02");
