@@ -34,6 +34,13 @@ public class GameTests
         return Engine.Scene.GetComponentsInChildren<CatLogic>().Select(c => c.transform).Where(t => t.name.EndsWith("(Clone)")).ToArray();
     }
 
+    private static Transform NewCat()
+    {
+        WorldLogic.NewCatTiming = 0;
+        Program.Type("wait 0.02");
+        return Cats().Single();
+    }
+
     private static bool Playing(string clip)
     {
         return SFXAudioController.MusicSource.Append(BGMAudioController.MusicSource).Any(s => s.isPlaying && s.clip.name == clip);
@@ -98,9 +105,7 @@ public class GameTests
     {
         NewGame();
         WorldLogic.MomTiming = 100;
-        WorldLogic.NewCatTiming = 0;
-        Program.Type("wait 0.02");
-        var cat = Cats().Single();
+        var cat = NewCat();
         var body = cat.GetComponent<Rigidbody2D>();
         var frames = 0;
         for (; Cats().Length == 1 && frames < 2000; frames++)
@@ -131,9 +136,7 @@ public class GameTests
     public void CatAtAPlaceholderKnocksItsItemOff()
     {
         NewGame();
-        WorldLogic.NewCatTiming = 0;
-        Program.Type("wait 0.02");
-        var cat = Cats().Single();
+        var cat = NewCat();
         var holder = Find("placeholders_" + cat.parent.name.Split('_')[1]).GetComponentsInChildren<Transform>()[1];
         var item = ItemOn(holder.name);
         var order = item.GetComponent<SpriteRenderer>().sortingOrder;
@@ -242,9 +245,7 @@ public class GameTests
     public void GameOverButtonStartsANewRound()
     {
         NewGame();
-        WorldLogic.NewCatTiming = 0;
-        Program.Type("wait 0.02");
-        var cat = Cats().Single();
+        var cat = NewCat();
         var item = ItemOn("placeholder_0_1");
         Break(ItemOn("placeholder_laptop"));
         Program.Type("wait 0.02");
