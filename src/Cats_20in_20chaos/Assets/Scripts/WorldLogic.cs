@@ -45,9 +45,9 @@ public class WorldLogic : MonoBehaviour
             }
             else if (place.name.Contains("placeholder_"))
             {
-                var item1 = Instantiate(Items[Random.Range(100, Items.Count * 100) / 100 - 1].gameObject, place.position, Quaternion.identity);
-                item1.GetComponent<SpriteRenderer>().sortingOrder = 10 + 10 * Convert.ToInt32(place.parent.name.Split('_')[1]);
-                item1.transform.parent = place;
+                var item = Instantiate(Items[Random.Range(100, Items.Count * 100) / 100 - 1].gameObject, place.position, Quaternion.identity);
+                item.GetComponent<SpriteRenderer>().sortingOrder = 10 + 10 * Convert.ToInt32(place.parent.name.Split('_')[1]);
+                item.transform.parent = place;
             }
             else if (place.name.Contains("place_"))
             {
@@ -65,15 +65,15 @@ public class WorldLogic : MonoBehaviour
         IsGame = true;
         MomTiming = Random.Range(30f, 60f);
         _spawnPlacesId.Clear();
-        var destory = GameObject.Find("BG").transform.GetComponentsInChildren<Transform>();
-        foreach (var brooothing in destory)
+        var children = GameObject.Find("BG").transform.GetComponentsInChildren<Transform>();
+        foreach (var child in children)
         {
-            if (brooothing.name.Contains("(Clone)"))
+            if (child.name.Contains("(Clone)"))
             {
-                Destroy(brooothing.gameObject);
+                Destroy(child.gameObject);
             }
         }
-        foreach (var place in destory)
+        foreach (var place in children)
         {
             if (place.name.Contains("placeholder_laptop"))
             {
@@ -83,9 +83,9 @@ public class WorldLogic : MonoBehaviour
             }
             else if (place.name.Contains("placeholder_"))
             {
-                var item1 = Instantiate(Items[Random.Range(100, Items.Count * 100) / 100 - 1].gameObject, place.position, Quaternion.identity);
-                item1.GetComponent<SpriteRenderer>().sortingOrder = 10 + 10 * Convert.ToInt32(place.parent.name.Split('_')[1]);
-                item1.transform.parent = place;
+                var item = Instantiate(Items[Random.Range(100, Items.Count * 100) / 100 - 1].gameObject, place.position, Quaternion.identity);
+                item.GetComponent<SpriteRenderer>().sortingOrder = 10 + 10 * Convert.ToInt32(place.parent.name.Split('_')[1]);
+                item.transform.parent = place;
             }
             else if (place.name.Contains("place_"))
             {
@@ -100,9 +100,9 @@ public class WorldLogic : MonoBehaviour
         int catPlaceId = _spawnPlacesId[Random.Range(100, _spawnPlacesId.Count*100)/100 - 1];
         _spawnPlacesId.Remove(catPlaceId);
         var catPlace = GameObject.Find("place_" + catPlaceId).transform;
-        var item = Instantiate(Cats[Random.Range(100, Cats.Length * 100) / 100].gameObject, catPlace.position, Quaternion.identity);
-        item.GetComponent<SpriteRenderer>().sortingOrder = 10 * Convert.ToInt32(catPlace.name.Split('_')[1]) + 9;
-        item.transform.parent = catPlace;
+        var cat = Instantiate(Cats[Random.Range(100, Cats.Length * 100) / 100].gameObject, catPlace.position, Quaternion.identity);
+        cat.GetComponent<SpriteRenderer>().sortingOrder = 10 * Convert.ToInt32(catPlace.name.Split('_')[1]) + 9;
+        cat.transform.parent = catPlace;
     }
 
     // Update is called once per frame
